@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void HoleComplete(GameObject obj);
-
 public class HoleBehaviour:MonoBehaviour{
 public GameObject sewPointPrefab;
 public float minRadius = 0.4f;

@@ -1,14 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum ClothType
-{
-    GreenCloth,
-    RedCloth,
-    BlueCloth,
-    YellowCloth
-}
-
 // Difficulties settings
 [System.Serializable]
 public struct DifficultySetting
