@@ -148,10 +148,12 @@ public class GameTests
     [Fact]
     public void ClothsSpawnAroundThePlayerInHoleColoursDriftAndFadeFarAway()
     {
-        StartLevel();
-        var cloths = Object.FindObjectsOfType<GrabbableCloth>().Where(c => !c.m_DisableCloth).ToArray();
-        Assert.NotEmpty(cloths);
+        Host.Load("GameScene");
+        Host.Wait(0.1f);
+        var cloths = Object.FindObjectsOfType<GrabbableCloth>();
+        Assert.InRange(cloths.Length, 1, 3);
         Assert.All(cloths, c => Assert.Contains(c.m_ClothType, Scenes.Small.numHoles));
+        Assert.All(cloths, c => Assert.InRange(c.transform.position.x - Player.transform.position.x, -12, 12));
         var cloth = cloths.OrderBy(c => Vector3.Distance(c.transform.position, Player.transform.position)).Last();
         float y = cloth.transform.position.y;
         Host.Wait(1);
