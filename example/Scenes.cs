@@ -116,8 +116,9 @@ public static class Scenes
         var spawner = new GameObject("ClothSpawner").AddComponent<ClothSpawnManager>();
         var box = new GameObject("SpawnBox");
         box.transform.parent = spawner.transform;
-        spawner.m_SpawnBox = Trigger<BoxCollider2D>(box);
-        ((BoxCollider2D)spawner.m_SpawnBox).size = new Vector2(24, 16);
+        var spawnBox = Trigger<BoxCollider2D>(box);
+        spawnBox.size = new Vector2(24, 16);
+        spawner.m_SpawnBox = spawnBox;
         spawner.m_Player = player;
         var cloth = Engine.Prefab("Cloth");
         var grabbable = cloth.AddComponent<GrabbableCloth>();

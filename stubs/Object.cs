@@ -88,7 +88,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         internal override bool Dead => destroyed || gameObject.Dead;
 
