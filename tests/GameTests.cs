@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -91,7 +90,6 @@ public class GameTests
     [Fact]
     public void LevelStartLaysPatchesAndColouredHolesThenFadesIn()
     {
-        StartLevel();
         Host.Load("GameScene");
         Host.Wait(2.5f);
         Assert.Equal(1, UI.blackScreen.alpha);
