@@ -63,6 +63,13 @@ public class GameTests
         return cloth;
     }
 
+    static void AssertLost(string message)
+    {
+        Assert.Equal(1, UI.loseScreen.alpha);
+        Assert.Equal(message, UI.loseText.text);
+        Assert.Equal("Lose", Sounds);
+    }
+
     static void Sew(HoleBehaviour hole)
     {
         foreach (var point in SewPoints(hole)) MoveTo(point.transform.position);
@@ -113,9 +120,7 @@ public class GameTests
         foreach (var patch in NewPatches().Take(4)) MoveTo(patch.transform.position);
         Host.Wait(1);
         Assert.Equal("Game Over", UI.threadLeftText.text);
-        Assert.Equal(1, UI.loseScreen.alpha);
-        Assert.Equal(UI.loseThreadString, UI.loseText.text);
-        Assert.Equal("Lose", Sounds);
+        AssertLost(UI.loseThreadString);
     }
 
     [Fact]
@@ -124,9 +129,7 @@ public class GameTests
         StartLevel();
         MoveTo(new Vector3(40, 0, 0));
         Host.Wait(1);
-        Assert.Equal(1, UI.loseScreen.alpha);
-        Assert.Equal(UI.loseOutOfBoundString, UI.loseText.text);
-        Assert.Equal("Lose", Sounds);
+        AssertLost(UI.loseOutOfBoundString);
     }
 
     [Fact]
