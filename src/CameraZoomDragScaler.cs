@@ -36,6 +36,7 @@ targetCam = Camera.main;
 }
 
 initZoom = targetCam.orthographicSize;
+currZoom = targetZoom = initZoom;
 
 }
 

@@ -53,7 +53,9 @@ currNumThread = val;
 int threadLeft = setting.numberOfAllowedLinks - currNumThread;
 
 if(threadLeft < 0){
-    LinkLeft.Invoke(threadLeft);
+    if(LinkLeft != null){
+        LinkLeft.Invoke(threadLeft);
+    }
     if(RanOutOfThread != null){
         m_AudioPlayer.clip = m_LoseSound;
         m_AudioPlayer.Play();
@@ -188,6 +190,7 @@ private void OnDestroy() {
     RanOutOfThread = null;
     OutOfWorld = null;
     AllHolesFilled = null;
+    LinkLeft = null;
     PatchBehaviour.Cleanup();   //Run cleanup on patches that are in the scene
 }
 

@@ -45,8 +45,9 @@ public class UIController : MonoBehaviour
     // Awake is called when the script instance is being loaded
     void Awake()
     {
-        originalScale = transform.localScale;
-        // Static events; nothing here removes these handlers.
+        if (threadLeftText)
+            originalScale = threadLeftText.transform.localScale;
+        // Static events; OnDestroy removes these handlers.
         GameController.LinkLeft += LinksUpdate;
         GameController.OutOfWorld += Lose_OutOfBoundsListener;
         GameController.RanOutOfThread += Lose_RanOutOfThread;
@@ -82,6 +83,15 @@ public class UIController : MonoBehaviour
 
         JiggleLinkTextUpdate();
         CanvasAnimate();
+    }
+
+    // Drops this controller's handlers from the static events, which outlive the scene.
+    void OnDestroy()
+    {
+        GameController.LinkLeft -= LinksUpdate;
+        GameController.OutOfWorld -= Lose_OutOfBoundsListener;
+        GameController.RanOutOfThread -= Lose_RanOutOfThread;
+        GameController.AllHolesFilled -= GameWinEventListener;
     }
 
     // Toggles whether the game is paused or not
@@ -175,7 +185,8 @@ public class UIController : MonoBehaviour
     {
         // Springs the scale back to its original size after JiggleLinksText pops it to jiggleTo.
         // Uses scaled time, so it freezes while paused.
-        threadLeftText.transform.localScale = Mathfx.VectorSpring(threadLeftText.transform.localScale, ref scaleVel, originalScale, 0.1f, 20f, Time.deltaTime);
+        if (threadLeftText)
+            threadLeftText.transform.localScale = Mathfx.VectorSpring(threadLeftText.transform.localScale, ref scaleVel, originalScale, 0.1f, 20f, Time.deltaTime);
     }
 
     // Handles end of game event when player wins
@@ -228,16 +239,16 @@ public class UIController : MonoBehaviour
     {
         if (threadLeftText)
         {
-            // Over 5 shows the normal colour, 1 to 5 the warning colour, 0 the last-link message,
-            // and below 0 game over.
-            if (linkLeft > 5)
+            // Over startWarning shows the normal colour, 1 to startWarning the warning colour, 0 the
+            // last-link message, and below 0 game over.
+            if (linkLeft > startWarning)
             {
                 threadLeftText.text = linkLeft.ToString() + " Links left";
                 threadLeftText.color = normalColor;
                 JiggleLinksText();
                 lastLink = false;
             }
-            else if (linkLeft > 0 && linkLeft <= 5)
+            else if (linkLeft > 0 && linkLeft <= startWarning)
             {
                 threadLeftText.text = linkLeft.ToString() + " Links left";
                 threadLeftText.color = warningColor;

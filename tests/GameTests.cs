@@ -98,8 +98,11 @@ public class GameTests
     public void LevelStartLaysPatchesAndColouredHolesThenFadesIn()
     {
         Host.Load("GameScene");
+        // A scene may leave the links text unset; the camera keeps its size from the start.
+        UI.threadLeftText = null;
         Host.Wait(2.5f);
         Assert.Equal(1, UI.blackScreen.alpha);
+        Assert.Equal(10, Camera.main.orthographicSize);
         Host.Wait(1.5f);
         Assert.Equal(0, UI.blackScreen.alpha);
         Assert.Equal("Music", Sounds);
@@ -121,6 +124,15 @@ public class GameTests
         Host.Wait(1);
         Assert.Equal("Game Over", UI.threadLeftText.text);
         AssertLost(UI.loseThreadString);
+
+        // With no listener for the links left, running out still loses.
+        StartLevel(2);
+        Object.Destroy(UI);
+        bool lost = false;
+        GameController.RanOutOfThread += () => lost = true;
+        foreach (var patch in NewPatches().Take(4)) MoveTo(patch.transform.position);
+        Assert.True(lost);
+        Assert.Equal("Lose", Sounds);
     }
 
     [Fact]
