@@ -80,8 +80,8 @@ public class GrabbableCloth : MonoBehaviour
             return;
 
         m_TimePassed += Time.fixedDeltaTime;
-        // Wraps the phase back to zero after one cycle, roughly 2π.
-        if(m_TimePassed > 6.28319f){
+        // Wraps the phase back to zero after one cycle.
+        if(m_TimePassed > m_MaxTime){
             m_TimePassed = 0;
         }
         // z is forced to 0 each physics step.
