@@ -101,17 +101,16 @@ private void ErrorCallback(GameObject obj){
 private void HoleCompleteCallback(){
     Debug.Log("Hole is complete!");
     _renderer.sprite = completedSprite;
-    var clothManager = ColourManager.instance;
-    _renderer.color = clothManager.GetClothColorFromEnum(targetCloth);
+    _renderer.color = ColourManager.instance.GetClothColorFromEnum(targetCloth);
 
     m_PS.Emit(50);
 
-    var controller01 = GameObject.FindObjectOfType<MouseController>();
-    if(controller01){
-    	if(controller01.m_CurrentCloth){
-            var cloth = controller01.m_CurrentCloth.GetComponent<GrabbableCloth>();
+    var mc = GameObject.FindObjectOfType<MouseController>();
+    if(mc){
+    	if(mc.m_CurrentCloth){
+            var cloth = mc.m_CurrentCloth.GetComponent<GrabbableCloth>();
             // Clears the held reference before the cloth fades out, so it is no longer held.
-            controller01.m_CurrentCloth = null;
+            mc.m_CurrentCloth = null;
             cloth.DestroyCloth();
         }
     }
