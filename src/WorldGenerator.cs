@@ -103,8 +103,6 @@ public class WorldGenerator : MonoBehaviour
             // scaling is exact only when the generator sits at the origin. Values above 1 push
             // holes outward, e.g. 1.2 moves a hole at x 5 to x 6.
             instantiatedHole.transform.position *= setting.holeBleedFromWorldBound;
-            // The fetched HoleBehaviour is not used further here.
-            HoleBehaviour instance = instantiatedHole.GetComponent<HoleBehaviour>();
             _spawnHoles.Add(instantiatedHole);
             // The hole count equals the number of entries in numHoles; if the sampler yields fewer
             // samples, fewer holes are made. An empty numHoles list still spawns one hole, since
